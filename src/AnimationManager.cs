@@ -158,7 +158,7 @@ public class AnimationManager : MonoBehaviour {
 			case AnimationStates.Superman:
 				// Superman is left only once the powerup is inactive, and the fall check chooses
 				// between falling and landing.
-				if (powerupManager.CurrentPowerupState == PowerUpManager.PowerUpState.Inactive) {
+				if (powerupManager.CurrentPowerupState == PowerUpManager.PowerUpState.Idle) {
 					if (characterController.IsFalling) {
 						NextAnimationState = AnimationStates.Falling;
 					} else {

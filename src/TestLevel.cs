@@ -13,9 +13,17 @@ public class TestLevel : MonoBehaviour
         // AchievmentUnlocked.
         LanguageManager.LoadLanguageFile();
         AchievmentManager.Init();
+        AchievmentHub.Init();
+        DontDestroyOnLoad(gameObject);
 
         SpriteManager.LoadMultiSprite(Paths.GuiSprites + Paths.GUIElements1);
         SpriteManager.LoadMultiSprite(Paths.GuiSprites + Paths.GUIElements2);
         SpriteManager.LoadMultiSprite(Paths.GuiSprites + Paths.SkinIcons);
+    }
+
+    void OnApplicationQuit()
+    {
+        GameDataManager.SaveGameData();
+        AchievmentManager.Save();
     }
 }

@@ -123,6 +123,26 @@ public class TouchButton : MonoBehaviour
 
 	private void CheckMouseInput ()
 	{
+		if (Input.GetMouseButton (0) || Input.GetMouseButtonUp (0)) {
+			// The mouse stands in for one finger: press, hold and release act as Began,
+			// Stationary and Ended.
+			Vector3 worldPos = uiCamera.GetWorldPosition (Input.mousePosition);
+			Touch touch = new Touch ();
+			touch.position = Input.mousePosition;
+
+			if (TouchArea.Contains (worldPos)) {
+				if (Input.GetMouseButtonDown (0)) {
+					TouchManager.Push (TouchManager.TouchTypes.TouchDown, gameObject.name);
+					InvokeTouchEvent (OnTouchDown, touch);
+				} else if (Input.GetMouseButton (0)) {
+					TouchManager.Push (TouchManager.TouchTypes.Hold, gameObject.name);
+					InvokeTouchEvent (OnHold, touch);
+				} else {
+					TouchManager.Push (TouchManager.TouchTypes.End, gameObject.name);
+					InvokeTouchEvent (OnTouchUp, touch);
+				}
+			}
+		}
 	}
 
 	private void OnDrawGizmos ()

@@ -3,6 +3,16 @@ using UnityEngine;
 
 public class UpgradeManager
 {
+    /// <summary>
+    /// Upgrade names the code asks for by constant.
+    /// </summary>
+    public class UpgradeIds
+    {
+        public const string Heart = "Heart";
+        public const string PowerupSlot = "PowerupSlot";
+        public const string CoinMagnet = "CoinMagnet";
+    }
+
     private static List<UpgradeData> upgradeDatas;
 
     public static List<UpgradeData> UpgradeDatas
