@@ -94,15 +94,18 @@ public static class Play
 		Player player = Get<Player>("Player");
 		PathologicalGames.PoolManager.Pools["All"].Spawn(typeof(T).Name, player.transform.position, Quaternion.identity);
 		Do("frames 2", "touch PowerupSlot_01");
+		usedAt = Time.time - 1f / 60f;
 		return player.GetComponent<T>();
 	}
+
+	private static float usedAt;
 
 	/// <summary>
 	/// Runs until just before the power-up's upgrade duration is up, then past it.
 	/// </summary>
 	public static void RunOut(PowerUp powerUp)
 	{
-		Do("frames " + (int)(powerUp.GetDuration() * 60 - 10));
+		Do("frames " + (int)((powerUp.GetDuration() - (Time.time - usedAt)) * 60 - 10));
 		Assert.True(powerUp.enabled);
 		Do("frames 20");
 		Assert.False(powerUp.enabled);
