@@ -326,6 +326,8 @@ public static class Scenes
 	private static UIToggleButton ToggleButton(GameObject parent, float x, float y)
 	{
 		UIToggleButton button = Button<UIToggleButton>(parent, "Button_Buy", x, y);
+		// Its own Start hides the button's, so it places its touch area every frame.
+		button.Behaviour = TouchButton.Behaviours.Moveable;
 		button.ActiveSprite = Resources.Load<Sprite>("Textures/UI/Toggle_On");
 		button.InactiveSprite = Resources.Load<Sprite>("Textures/UI/Toggle_Off");
 		button.GetComponent<SpriteRenderer>().sprite = button.ActiveSprite;

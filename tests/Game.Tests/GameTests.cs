@@ -333,9 +333,9 @@ public class GameTests
 	{
 		Play.Scene("Game");
 		GameObject spinner = GameObject.Find("Spinner");
-		Play.Do("frames 79");
+		Play.Do("frames 78");
 		Player.transform.position = new Vector3(2.1f, -4f);
-		Play.Do("frames 1");
+		Play.Do("frames 2");
 		Player.transform.position = new Vector3(0f, -4f);
 		Assert.False(spinner.animation.isPlaying);
 		Assert.False(spinner.GetComponent<SpriteRenderer>().enabled);
