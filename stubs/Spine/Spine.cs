@@ -170,7 +170,6 @@ namespace Spine
 	public class TrackEntry
 	{
 		public Animation Animation { get; internal set; }
-		public bool Loop { get; internal set; }
 		public float Time { get; internal set; }
 		internal float Delay;
 	}
@@ -193,7 +192,7 @@ namespace Spine
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
 			queue.Clear();
-			Current = new TrackEntry { Animation = data.FindAnimation(animationName), Loop = loop };
+			Current = new TrackEntry { Animation = data.FindAnimation(animationName) };
 			return Current;
 		}
 
@@ -204,7 +203,7 @@ namespace Spine
 		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
 		{
 			TrackEntry previous = queue.Count > 0 ? queue[queue.Count - 1] : Current;
-			var entry = new TrackEntry { Animation = data.FindAnimation(animationName), Loop = loop, Delay = delay };
+			var entry = new TrackEntry { Animation = data.FindAnimation(animationName), Delay = delay };
 			if (delay <= 0f && previous != null)
 			{
 				entry.Delay += previous.Animation.Duration;

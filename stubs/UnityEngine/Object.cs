@@ -30,12 +30,6 @@ namespace UnityEngine
 			go.transform.root.gameObject.keepOnLoad = true;
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			Transform t = (original as GameObject ?? ((Component)original).gameObject).transform;
-			return Instantiate(original, t.position, t.rotation);
-		}
-
 		/// <summary>
 		/// Clones the whole hierarchy with new component instances, copying the serialised fields;
 		/// references into the cloned hierarchy point to the clones. The clone has no parent.
@@ -44,8 +38,6 @@ namespace UnityEngine
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object>();
-			bool wasLoading = Engine.loading;
-			Engine.loading = true;
 			GameObject clone = CloneTree(source, map);
 			foreach (KeyValuePair<Object, Object> pair in map.ToList())
 			{
@@ -57,7 +49,6 @@ namespace UnityEngine
 			clone.name = source.name + "(Clone)";
 			clone.transform.position = position;
 			clone.transform.rotation = rotation;
-			Engine.loading = wasLoading;
 			Engine.Activate(clone);
 			return map[original];
 		}

@@ -46,11 +46,6 @@ namespace UnityEngine
 			get { return parentTransform == null ? this : parentTransform.root; }
 		}
 
-		public int childCount
-		{
-			get { return children.Count; }
-		}
-
 		internal void SetParentLocal(Transform newParent)
 		{
 			if (parentTransform != null)
