@@ -249,6 +249,11 @@ namespace UnityEngine
 
 		internal static void LoadLevel(string name)
 		{
+			if (!Host.Scenes.ContainsKey(name))
+			{
+				Debug.LogError("Level '" + name + "' is not registered");
+				return;
+			}
 			if (inFrame)
 			{
 				pendingLevel = name;

@@ -121,7 +121,7 @@ namespace UnityEngine
 				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool serialised = field.IsPublic || field.IsDefined(typeof(SerializeField), false);
-					if (serialised && (field.Attributes & FieldAttributes.NotSerialized) == 0 && !typeof(Delegate).IsAssignableFrom(field.FieldType))
+					if (serialised && !typeof(Delegate).IsAssignableFrom(field.FieldType))
 					{
 						yield return field;
 					}
