@@ -317,7 +317,9 @@ public static class Scenes
 	private static T Button<T>(GameObject parent, string name, float x, float y) where T : TouchButton
 	{
 		GameObject go = Make(name, x, y, parent);
-		AddSprite(go, "UI/Panel").sprite = Resources.Load<Sprite>("Textures/UI/" + name) ?? go.GetComponent<SpriteRenderer>().sprite;
+		// A button has its own image where there is one, else the plain panel.
+		SpriteRenderer image = AddSprite(go, "UI/Panel");
+		image.sprite = Resources.Load<Sprite>("Textures/UI/" + name) ?? image.sprite;
 		T button = go.AddComponent<T>();
 		button.TouchArea = new Rect(0f, 0f, 1f, 1f);
 		return button;
