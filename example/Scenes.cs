@@ -205,7 +205,7 @@ public static class Scenes
 		player.AddComponent<AnimationManager>();
 		Player playerScript = player.AddComponent<Player>();
 		playerScript.PowerupPickupEffect = pickupEffect;
-		playerScript.HitEffect = Clip(Make("HitEffect", 0f, 0.5f, player), "Hit", 0.5f, false);
+		playerScript.HitEffect = Clip(Make("HitEffect", 0f, -3.5f, player), "Hit", 0.5f, false);
 		playerScript.Dust = dust.GetComponent<Animator>();
 
 		Solid(Make("Ground", 0f, -4.5f), "Level/Ground", 6f, 1f);

@@ -123,7 +123,7 @@ public class TouchButton : MonoBehaviour
 
 	private void CheckMouseInput ()
 	{
-		if (Input.GetMouseButton (0) || Input.GetMouseButtonUp (0)) {
+		if (Input.touchCount == 0 && (Input.GetMouseButton (0) || Input.GetMouseButtonUp (0))) {
 			// The mouse stands in for one finger: press, hold and release act as Began,
 			// Stationary and Ended.
 			Vector3 worldPos = uiCamera.GetWorldPosition (Input.mousePosition);

@@ -1,5 +1,5 @@
-// Stand-in for the Android native plug-ins. Billing always answers unpaid: it logs the request and
-// buys nothing. Analytics logs each event.
+// Stand-in for the Android native plug-ins. Billing logs each purchase request and buys nothing.
+// Analytics logs each event.
 using UnityEngine;
 
 public class AndroidInAppPurchaseManager

@@ -16,11 +16,6 @@ namespace Spine
 		{
 			Name = name;
 		}
-
-		public override string ToString()
-		{
-			return Name;
-		}
 	}
 
 	public class Slot

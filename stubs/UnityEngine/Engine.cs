@@ -293,14 +293,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// One frame: Start for new components, FixedUpdate and the physics step per fixed step of
-		/// scaled time, Update, coroutines, LateUpdate, then queued destroys.
+		/// Start for the components that are running and have not started yet.
 		/// </summary>
-		internal static void Frame()
+		internal static void StartPending()
 		{
-			inFrame = true;
-			frameCount++;
-			Time.time += Time.deltaTime;
 			foreach (Component component in components.ToList())
 			{
 				if (!component.started && component.awoken && IsRunning(component))
@@ -309,6 +305,18 @@ namespace UnityEngine
 					Send(component, "Start");
 				}
 			}
+		}
+
+		/// <summary>
+		/// One frame: Start for new components, FixedUpdate and the physics step per fixed step of
+		/// scaled time, Update, coroutines, LateUpdate, then queued destroys.
+		/// </summary>
+		internal static void Frame()
+		{
+			inFrame = true;
+			frameCount++;
+			Time.time += Time.deltaTime;
+			StartPending();
 			fixedTime += Time.deltaTime;
 			while (fixedTime >= Time.fixedDeltaTime - 1e-5f)
 			{

@@ -6,9 +6,11 @@
 //                             N frames Stationary, Ended
 //   drag X1 Y1 X2 Y2 [N]      a finger moved over N frames: Began, Moved, Ended
 //   click X Y | NAME          mouse button down, then up
-//   send NAME METHOD [ARG]    SendMessage to the object (ARG as an int if it parses)
+//   send NAME METHOD [ARG]    SendMessage to the object (ARG as an int if it parses), after the
+//                             Start calls still pending
 //   load SCENE                Application.LoadLevel
-//   show                      one line per active object with something to see or hear
+//   show                      the main camera's position, then one line per active object with
+//                             something to see or hear
 //   quit                      OnApplicationQuit, then exit (as at the end of input)
 using System;
 using System.Collections.Generic;
@@ -83,6 +85,7 @@ namespace UnityEngine
 						}
 						break;
 					case "send":
+						Engine.StartPending();
 						GameObject target = Find(words[1], output);
 						if (target != null)
 						{
@@ -163,9 +166,9 @@ namespace UnityEngine
 			return target != null;
 		}
 
-		private static void Finger(Vector2 position, Vector2 delta, TouchPhase phase)
+		private static void Finger(Vector2 position, TouchPhase phase)
 		{
-			Frames(1, () => Input.touchList = new[] { new Touch { position = position, deltaPosition = delta, phase = phase } });
+			Frames(1, () => Input.touchList = new[] { new Touch { position = position, phase = phase } });
 		}
 
 		private static void Touch(string[] words, TextWriter output)
@@ -176,12 +179,12 @@ namespace UnityEngine
 				return;
 			}
 			int held = Number(words, float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out _) ? 3 : 2, 0);
-			Finger(point, Vector2.zero, TouchPhase.Began);
+			Finger(point, TouchPhase.Began);
 			for (int i = 0; i < held; i++)
 			{
-				Finger(point, Vector2.zero, TouchPhase.Stationary);
+				Finger(point, TouchPhase.Stationary);
 			}
-			Finger(point, Vector2.zero, TouchPhase.Ended);
+			Finger(point, TouchPhase.Ended);
 		}
 
 		private static void Drag(string[] words)
@@ -191,21 +194,21 @@ namespace UnityEngine
 			var to = new Vector2(p[2], p[3]);
 			int steps = Number(words, 5, 10);
 			Vector2 step = (to - from) / steps;
-			Finger(from, Vector2.zero, TouchPhase.Began);
+			Finger(from, TouchPhase.Began);
 			for (int i = 1; i <= steps; i++)
 			{
-				Finger(from + step * i, step, TouchPhase.Moved);
+				Finger(from + step * i, TouchPhase.Moved);
 			}
-			Finger(to, Vector2.zero, TouchPhase.Ended);
+			Finger(to, TouchPhase.Ended);
 		}
 
 		/// <summary>
-		/// The screen as text: each active object with a sprite, text, sound, animation or a
+		/// The screen as text: the main camera's position, then each active object with a sprite, text, sound, animation or a
 		/// stand-in component that describes itself, at its world position.
 		/// </summary>
 		private static void Show(TextWriter output)
 		{
-			output.WriteLine(string.Format(CultureInfo.InvariantCulture, "-- frame {0}, time {1:0.00} --", Engine.frameCount, Time.time));
+			output.WriteLine(string.Format(CultureInfo.InvariantCulture, "-- frame {0}, time {1:0.00}, camera {2} --", Engine.frameCount, Time.time, (Vector2)Camera.main.transform.position));
 			foreach (GameObject go in Engine.objects.Where(o => o.activeInHierarchy))
 			{
 				List<string> parts = go.components

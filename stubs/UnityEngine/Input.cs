@@ -8,7 +8,6 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -74,8 +73,8 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 480;
-		public static int height { get; set; } = 800;
+		public static int width { get; } = 480;
+		public static int height { get; } = 800;
 	}
 
 	/// <summary>

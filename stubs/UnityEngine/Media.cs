@@ -159,7 +159,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+	public enum WrapMode { Once = 1, Loop = 2 }
 
 	/// <summary>
 	/// A clip; where it moves its object, localPositions are keys spread evenly over its length.

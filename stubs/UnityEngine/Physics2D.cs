@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public Vector2 velocity;
 		public float mass = 1f;
-		public float gravityScale = 1f;
 		public bool isKinematic;
 
 		internal Vector2 force;
@@ -67,11 +66,6 @@ namespace UnityEngine
 		public GameObject gameObject
 		{
 			get { return collider.gameObject; }
-		}
-
-		public Transform transform
-		{
-			get { return collider.transform; }
 		}
 	}
 
@@ -150,7 +144,7 @@ namespace UnityEngine
 			{
 				if (!body.isKinematic)
 				{
-					body.velocity += (gravity * body.gravityScale + body.force / body.mass) * dt;
+					body.velocity += (gravity + body.force / body.mass) * dt;
 					body.transform.position += (Vector3)(body.velocity * dt);
 				}
 				body.force = Vector2.zero;
