@@ -203,8 +203,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// The screen as text: the main camera's position, then each active object with a sprite, text, sound, animation or a
-		/// stand-in component that describes itself, at its world position.
+		/// The screen as text: the main camera's position, then each active object with a sprite,
+		/// text, sound, animation or a stand-in component that describes itself, at its world position.
 		/// </summary>
 		private static void Show(TextWriter output)
 		{
