@@ -93,10 +93,8 @@ public static class AchievmentHub
 
     private static void OnPlayerGotDamage(params object[] data)
     {
-        // Damage is reported under the "DieFromTrap" condition type too, so a trap hit counts even
-        // without dying.
         ageDamageCounter++;
-        AchievmentManager.SetCondition("DieFromTrap", (string)data[0]);
+        AchievmentManager.SetCondition("PlayerGotDamage", (string)data[0]);
     }
 
     private static void OnPowerupUsed(object[] data)

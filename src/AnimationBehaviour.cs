@@ -31,9 +31,9 @@ public class AnimationBehaviour : MonoBehaviour
         else if (OnCollision == CollisionBehaviours.Rewind)
         {
             AnimationClip clip = animation.clip;
-            // Keeps only the fractional part of the playback time. For example, 2.3 s gives 0.3,
-            // so the wait is clip.length minus 0.3.
-            float time = animation[clip.name].time % 1f;
+            // Keeps only the time into the current loop. For example, 2.3 s of a 2 s clip gives
+            // 0.3, so the wait is clip.length minus 0.3.
+            float time = animation[clip.name].time % clip.length;
             float remainingTime = clip.length - time;
             StopRendering();
             // Disabling the collider during the wait stops repeat triggers. Rendering and the

@@ -32,9 +32,9 @@ public class CharacterAudio : MonoBehaviour
 
     public void PlayPrimary(AudioClip audioClip, int weight, bool loop = false)
     {
-        // Requesting the clip that is already loaded does nothing, and its weight is left as it
+        // Requesting the clip that is already playing does nothing, and its weight is left as it
         // was.
-        if (primarySound.clip != audioClip)
+        if (primarySound.clip != audioClip || !primarySound.isPlaying)
         {
             if (!primarySound.isPlaying)
             {

@@ -161,18 +161,15 @@ public class CharacterController2D : MonoBehaviour
 
 	private void CheckForMovingPlatform()
 	{
-		if(IsGrounded)
+		if(IsGrounded && groundCollision.tag == "MovingPlatform")
 		{
-			if(groundCollision.tag == "MovingPlatform")
-			{
-				IsOnPlatform = true;
-				// Parenting to the platform makes the character ride along with it.
-				transform.parent = groundCollision.transform;
-			}
+			IsOnPlatform = true;
+			// Parenting to the platform makes the character ride along with it.
+			transform.parent = groundCollision.transform;
 		}
 		else if(IsOnPlatform)
 		{
-			// Unparents once the character leaves the ground after being on a platform.
+			// Unparents once the character leaves the platform, in the air or onto other ground.
 			transform.parent = null;
 			IsOnPlatform = false;	
 		}

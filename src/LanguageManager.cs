@@ -35,8 +35,8 @@ public class LanguageManager
         while ((value = file.ReadLine()) != null)
         {
             // Each line needs an '='. A line without one (including an empty line) makes index 1
-            // throw. Text after a second '=' is dropped.
-            string[] keyValuePair = value.Split('=');
+            // throw. The value is everything after the first '='.
+            string[] keyValuePair = value.Split(new[] { '=' }, 2);
             // Logs a duplicate key first, but the Add below still throws on it.
             CheckKey(keyValuePair[0]);
             content.Add(keyValuePair[0], keyValuePair[1]);

@@ -29,6 +29,7 @@ public class MusicPlayer : MonoBehaviour
 
     void Awake()
     {
+        audioSource = GetComponent<AudioSource>();
         CheckInstance();
         DontDestroyOnLoad(this);
     }
@@ -140,6 +141,7 @@ public class MusicPlayer : MonoBehaviour
     void FadeOut()
     {
         startVolume = audioSource.volume;
+        timer = 0f;
         FadeState = FadeStates.FadeOut;
     }
 

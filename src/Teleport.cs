@@ -29,6 +29,12 @@ public class Teleport : PowerUp
 		Init();
 	}
 
+	private void OnDisable()
+	{
+		TouchManager.OnTouch -= OnTouch;
+		IngameMenuManager.Instance.ShowUI(true);
+	}
+
 	protected override void Init()
 	{
 		// The touch that triggered the power-up must end before a tap can teleport.

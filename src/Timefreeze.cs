@@ -129,8 +129,8 @@ public class Timefreeze : PowerUp
 		
 		foreach(AudioSource sound in sounds)
 		{
-			// Play restarts every AudioSource, including ones that were silent before the freeze.
-			sound.Play();
+			// Resumes only the sources the freeze paused, from where they stopped.
+			sound.UnPause();
 		}
 		
 		foreach(Scaler scaler in scalers)

@@ -94,7 +94,7 @@ public static class Utility
     public static void Serialize<T>(string path, T data)
     {
         // FileMode.Create truncates any existing file.
-        FileStream stream = new FileStream(path, FileMode.Create);
+        using FileStream stream = new FileStream(path, FileMode.Create);
         XmlSerializer serializer = new XmlSerializer(typeof(T));
         serializer.Serialize(stream, data);
 
@@ -103,7 +103,7 @@ public static class Utility
 
     public static T Deserialize<T>(string path)
     {
-        FileStream stream = new FileStream(path, FileMode.Open);
+        using FileStream stream = new FileStream(path, FileMode.Open);
 
         XmlSerializer serializer = new XmlSerializer(typeof(T));
         T obj = (T)serializer.Deserialize(stream);
@@ -132,7 +132,7 @@ public static class Utility
     {
         try
         {
-            FileStream stream = new FileStream(path, FileMode.Create);
+            using FileStream stream = new FileStream(path, FileMode.Create);
             BinaryFormatter binaryFormatter = new BinaryFormatter();
             
             binaryFormatter.Serialize(stream, data);
@@ -147,8 +147,8 @@ public static class Utility
 
     public static void ConvertToBinary(string inputPath, string outputPath)
     {
-        FileStream stream = new FileStream(inputPath, FileMode.Open);
-        FileStream binaryStream = new FileStream(outputPath, FileMode.Create);
+        using FileStream stream = new FileStream(inputPath, FileMode.Open);
+        using FileStream binaryStream = new FileStream(outputPath, FileMode.Create);
         BinaryWriter writer = new BinaryWriter(binaryStream);
 
         // Copies byte by byte. ReadByte returns an int, so each byte is written as a 4-byte int
@@ -171,7 +171,7 @@ public static class Utility
     {
         try
         {
-            FileStream stream = new FileStream(path, FileMode.Open);
+            using FileStream stream = new FileStream(path, FileMode.Open);
             BinaryFormatter binaryFormatter = new BinaryFormatter();
             MemoryStream memoryStream = new MemoryStream();
             T obj = (T)binaryFormatter.Deserialize(stream);

@@ -76,7 +76,7 @@ namespace UnityEngine
 		public float volume = 1f;
 		public bool playOnAwake = true;
 
-		private bool playing;
+		private bool playing, paused;
 		private float time;
 		private readonly List<KeyValuePair<AudioClip, float>> oneShots = new List<KeyValuePair<AudioClip, float>>();
 
@@ -91,18 +91,30 @@ namespace UnityEngine
 		public void Play()
 		{
 			playing = clip != null;
+			paused = false;
 			time = 0f;
 		}
 
 		public void Stop()
 		{
 			playing = false;
+			paused = false;
 			time = 0f;
 		}
 
 		public void Pause()
 		{
+			paused |= playing;
 			playing = false;
+		}
+
+		/// <summary>
+		/// Plays on from where Pause stopped; a source that was not playing stays silent.
+		/// </summary>
+		public void UnPause()
+		{
+			playing |= paused;
+			paused = false;
 		}
 
 		public void PlayOneShot(AudioClip shot)

@@ -36,6 +36,7 @@ public class GameTests
 		List<object[]> jumped = Play.Pushed(EventBus.EventTypes.PlayerJumped);
 		List<object[]> onSpot = Play.Pushed(EventBus.EventTypes.PlayerJumpedOnSpot);
 		CharacterController2D controller = Player.GetComponent<CharacterController2D>();
+		AudioSource primary = Player.GetComponents<AudioSource>()[0];
 		Play.Do("touch Button_Jump", "frames 10");
 		Assert.True(controller.IsJumping);
 		Assert.True(Player.transform.position.y > -3.5f);
@@ -43,8 +44,10 @@ public class GameTests
 		Play.Do("frames 90");
 		Assert.True(controller.IsGrounded);
 		Assert.Equal(-4f, Player.transform.position.y, 2);
+		Assert.False(primary.isPlaying);
 		Play.Do("key Space");
 		Assert.Equal(2, jumped.Count);
+		Assert.Equal("Jump_2D", primary.isPlaying ? primary.clip.name : null);
 	}
 
 	[Fact]
@@ -58,6 +61,8 @@ public class GameTests
 		Assert.Equal(Player.MaxLifes - 1, Player.Lifes);
 		Assert.Contains("Player_Hit_2D", screen);
 		Assert.Contains("animation Hit", screen);
+		Assert.False(AchievmentManager.IsUnlocked("trap_victim"));
+		EventBus.Push(EventBus.EventTypes.PlayerDied, "Trap");
 		Assert.True(AchievmentManager.IsUnlocked("trap_victim"));
 
 		Player.transform.position = outside;
@@ -149,6 +154,8 @@ public class GameTests
 		Play.Do("load Game", "frames 125");
 		AudioSource music = MusicPlayer.Instance.GetComponent<AudioSource>();
 		Transform projectile = Object.FindObjectOfType(typeof(Projectile)) is Projectile p ? p.transform : null;
+		AudioSource idle = new GameObject("Idle").AddComponent<AudioSource>();
+		idle.clip = music.clip;
 		Timefreeze timefreeze = Play.Use<Timefreeze>();
 		Animation spinner = Play.Get<Animation>("Spinner");
 		Vector3 scale = Play.Get<Transform>("Scaler").localScale;
@@ -166,6 +173,7 @@ public class GameTests
 		Assert.True(projectile.position.x > x);
 		Assert.True(Play.Get<ProjectileSpawn>("ProjectileSpawn").enabled);
 		Assert.True(music.isPlaying);
+		Assert.False(idle.isPlaying);
 		Assert.NotEqual(scale, Play.Get<Transform>("Scaler").localScale);
 	}
 
@@ -182,6 +190,9 @@ public class GameTests
 		Assert.Equal(2.5f, Player.transform.position.y, 1);
 		Assert.NotNull(GameObject.Find("TeleportIn(Clone)"));
 		Play.RunOut(teleport);
+		Assert.NotNull(GameObject.Find("UI"));
+		Play.Use<Teleport>();
+		Player.gameObject.SetActive(false);
 		Assert.NotNull(GameObject.Find("UI"));
 	}
 
@@ -237,7 +248,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void PlayerRidesTheMovingPlatformAndLeavesItByJumping()
+	public void PlayerRidesTheMovingPlatformAndLeavesItByJumpingOrOntoGround()
 	{
 		Play.Scene("Game");
 		Transform platform = Play.Get<Transform>("MovingPlatform");
@@ -249,6 +260,12 @@ public class GameTests
 		Assert.True(platform.position.y > start + 0.5f);
 		Assert.Equal(offset, Player.transform.position.y - platform.position.y, 2);
 		Play.Do("key Space", "frames 5");
+		Assert.Null(Player.transform.parent);
+		Play.Do("frames 60");
+		Player.transform.position = platform.position + new Vector3(0f, 0.15f);
+		Play.Do("frames 5");
+		Player.transform.position = new Vector3(0f, -4f);
+		Play.Do("frames 1");
 		Assert.Null(Player.transform.parent);
 	}
 
@@ -340,9 +357,9 @@ public class GameTests
 		Assert.False(spinner.animation.isPlaying);
 		Assert.False(spinner.GetComponent<SpriteRenderer>().enabled);
 		Assert.False(spinner.GetComponent<BoxCollider2D>().enabled);
-		Play.Do("frames 95");
+		Play.Do("frames 30");
 		Assert.False(spinner.animation.isPlaying);
-		Play.Do("frames 10");
+		Play.Do("frames 15");
 		Assert.True(spinner.animation.isPlaying);
 		Assert.True(spinner.GetComponent<SpriteRenderer>().enabled);
 	}

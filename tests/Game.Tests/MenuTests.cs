@@ -114,6 +114,9 @@ public class MenuTests
 		Assert.Same(game, music.clip);
 		MusicPlayer.Instance.IsMuted = false;
 		MusicPlayer.Instance.PlayMusic(menu);
+		MusicPlayer early = new GameObject("Music").AddComponent<MusicPlayer>();
+		early.IsMuted = true;
+		Assert.True(early.GetComponent<AudioSource>().mute);
 
 		AudioManager.SoundMuted = true;
 		Assert.True(AudioListener.pause);
