@@ -160,7 +160,7 @@ public class ClothManager
     {
         Sets = new List<ClothSet>();
         ClothSet clothSet = new ClothSet();
-        for (int i = 0; i < ClothDatas.Count; i += 4)
+        for (int i = 0; i < ClothDatas.Count; i += SetPieces)
         {
             clothSet.Name = ClothDatas[i].Group;
             for (int j = 0; j < SetPieces; j++)
