@@ -74,7 +74,6 @@ public class UpgradeManager
 
     public static void IncreaseUpgradeLevel(string name)
     {
-        UpgradeData data = GetUpgradeData(name);
         // No upper bound is enforced here, so callers must check the maximum level.
         GetUpgradeProgess(name).Level++;
     }

@@ -41,8 +41,6 @@ public static class Utility
     /// </summary>
     public static void ShuffleArray<T>(T[] array)
     {
-        UnityEngine.Random random = new UnityEngine.Random();
-
         for (int i = array.Length; i > 1; i--)
         {
             SwapArrayElements(array, UnityEngine.Random.Range(0, i), i - 1);
@@ -173,7 +171,6 @@ public static class Utility
         {
             using FileStream stream = new FileStream(path, FileMode.Open);
             BinaryFormatter binaryFormatter = new BinaryFormatter();
-            MemoryStream memoryStream = new MemoryStream();
             T obj = (T)binaryFormatter.Deserialize(stream);
             
             stream.Close();
