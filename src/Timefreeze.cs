@@ -39,7 +39,7 @@ public class Timefreeze : PowerUp
 		Animation[] animations = FindObjectsOfType(typeof(Animation)) as Animation[];	
 		Projectile[] projectiles = FindObjectsOfType(typeof(Projectile)) as Projectile[];
 		ProjectileSpawn[] projectileSpawns = FindObjectsOfType(typeof(ProjectileSpawn)) as ProjectileSpawn[];
-		Animator[] animations2 = FindObjectsOfType(typeof(Animator)) as Animator[];
+		Animator[] animators = FindObjectsOfType(typeof(Animator)) as Animator[];
 		
 		AudioSource[] sounds = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
 		Scaler[] scalers = FindObjectsOfType(typeof(Scaler)) as Scaler[];
@@ -66,7 +66,7 @@ public class Timefreeze : PowerUp
 			projectileSpawn.enabled = false;
 		}
 		
-		foreach(Animator anim in animations2)
+		foreach(Animator anim in animators)
 		{
 			if(anim.tag != "GUI")
 			{
@@ -94,7 +94,7 @@ public class Timefreeze : PowerUp
 		Animation[] animations = FindObjectsOfType(typeof(Animation)) as Animation[];	
 		Projectile[] projectiles = FindObjectsOfType(typeof(Projectile)) as Projectile[];
 		ProjectileSpawn[] projectileSpawns = FindObjectsOfType(typeof(ProjectileSpawn)) as ProjectileSpawn[];
-		Animator[] animations2 = FindObjectsOfType(typeof(Animator)) as Animator[];
+		Animator[] animators = FindObjectsOfType(typeof(Animator)) as Animator[];
 		
 		AudioSource[] sounds = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
 		Scaler[] scalers = FindObjectsOfType(typeof(Scaler)) as Scaler[];
@@ -119,7 +119,7 @@ public class Timefreeze : PowerUp
 			projectileSpawn.enabled = true;
 		}
 		
-		foreach(Animator anim in animations2)
+		foreach(Animator anim in animators)
 		{
 			if(anim.tag != "GUI")
 			{
