@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs of the Game scene, played through the host's commands.
+/// What the Game scene does, played through the host's commands.
 /// </summary>
 public class GameTests
 {

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs of the StartScreen scene, and the example started as a user starts it.
+/// What the StartScreen scene does, and the example started as a user starts it.
 /// </summary>
 public class MenuTests
 {
