@@ -265,7 +265,7 @@ public class GameTests
 		Player.transform.position = platform.position + new Vector3(0f, 0.15f);
 		Play.Do("frames 5");
 		Player.transform.position = new Vector3(0f, -4f);
-		Play.Do("frames 1");
+		Play.Do("frames 2");
 		Assert.Null(Player.transform.parent);
 	}
 
